@@ -23,12 +23,18 @@ namespace RenvoVik
             // Settings are loaded before the toggle runs, because the patches read
             // LastUsedDeckShape as soon as they are applied.
             Settings = UnityModManager.ModSettings.Load<Settings>(modEntry);
+            modEntry.OnGUI = OnGUI;
             modEntry.OnSaveGUI = OnSaveGUI;
             modEntry.OnToggle = OnToggle;
 
             Main.modEntry = modEntry;
 
             return true;
+        }
+
+        private static void OnGUI(UnityModManager.ModEntry modEntry)
+        {
+            Settings.Draw(modEntry);
         }
 
         private static void OnSaveGUI(UnityModManager.ModEntry modEntry)

@@ -26,7 +26,9 @@ namespace RenvoVik
             if (assetBundle == null)
                 yield break;
 
-            // Calling this again would add duplicates, because the lists are never cleared.
+            // This runs at every enabling, so the lists are cleared first and hold each asset once.
+            DeckShapes.Clear();
+            DeckMaterials.Clear();
             DeckShapes.AddRange(assetBundle.LoadAllAssets<DeckObject>());
             DeckMaterials.AddRange(assetBundle.LoadAllAssets<DeckMaterial>());
 

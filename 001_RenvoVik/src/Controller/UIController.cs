@@ -1,4 +1,5 @@
 using RapidGUI;
+using RenvoVik.Unity;
 using System;
 using UnityEngine;
 
