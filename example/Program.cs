@@ -29,8 +29,8 @@ public static class Program
                 Debug.LogException(e);
             }
             Console.WriteLine(string.Join(Environment.NewLine, EngineLoop.Drawn));
-            Console.WriteLine("player:      " + Describe(PlayerController.Main.characterCustomizer));
-            Console.WriteLine("replay:      " + Describe(ReplayEditor.ReplayEditorController.Instance.playbackController.characterCustomizer));
+            Console.WriteLine("player:       " + Describe(PlayerController.Main.characterCustomizer));
+            Console.WriteLine("replay:       " + Describe(ReplayEditor.ReplayEditorController.Instance.playbackController.characterCustomizer));
             Console.WriteLine("gear preview: " + Describe(GearSelectionController.Instance.previewCustomizer));
         }
     }

@@ -91,11 +91,10 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject obj)
         {
-            var gameObject = obj as GameObject;
-            gameObject?.transform.SetParent(null);
-            foreach (var transform in gameObject?.GetComponentsInChildren<Transform>() ?? new Transform[0])
+            obj.transform.SetParent(null);
+            foreach (var transform in obj.GetComponentsInChildren<Transform>())
             {
                 transform.gameObject.destroyed = true;
                 EngineLoop.Scene.Remove(transform.gameObject);
