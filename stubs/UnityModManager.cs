@@ -172,10 +172,13 @@ namespace UnityModManagerNet
         /// </summary>
         public static void Draw<T>(this T instance, UnityModManager.ModEntry mod) where T : class, IDrawable
         {
-            foreach (var field in typeof(T).GetFields().Where(f => f.GetCustomAttribute<DrawAttribute>() != null))
+            foreach (var field in typeof(T).GetFields())
             {
+                var draw = field.GetCustomAttribute<DrawAttribute>();
+                if (draw == null)
+                    continue;
                 GUILayout.Label(field.Name);
-                if (field.GetCustomAttribute<DrawAttribute>().Type == DrawType.KeyBinding && ((KeyBinding)field.GetValue(instance)).Draw())
+                if (draw.Type == DrawType.KeyBinding && ((KeyBinding)field.GetValue(instance)).Draw())
                     instance.OnChange();
             }
         }
