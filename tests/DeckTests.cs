@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using RenvoVik;
 using RenvoVik.Unity;
@@ -32,7 +34,21 @@ public class DeckTests : ModTest
     [Fact]
     public void MenuKeyOpensAndClosesTheWindowAndRefreshesTheBoard()
     {
-        Run("", "", "F6");
+        Utility.DeckShapes.Clear();
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Run("F6", "");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal("Stock Deck", Mesh(Player));
 
         Assert.StartsWith("window 9500 \"<b>RENVOVIK 1.0.0</b>\"", EngineLoop.Drawn[0]);
         Assert.True(Cursor.visible);

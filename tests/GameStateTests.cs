@@ -61,6 +61,12 @@ public class GameStateTests : ModTest
     [Fact]
     public void EquippedDeckIsNamedShapedAndLayered()
     {
+        Utility.DeckShapes.Clear();
+        Run("equip");
+
+        Assert.Equal("Stock Deck", Mesh(Player));
+        Assert.Equal(3, Deck(Player).GetComponentsInChildren<Transform>().Count(t => t.gameObject.layer == SkaterXL.Core.LayerUtility.Skateboard));
+
         Run("", "", "equip");
 
         Assert.Equal("Deck: Stock", Deck(Player).name);

@@ -42,12 +42,12 @@ namespace RenvoVik.Controller
         }
 
         /// <summary>
-        /// This throws if no loaded shape has this name, for example before the bundle has finished
-        /// loading.
+        /// This returns null if no loaded shape has this name, for example before the bundle has
+        /// finished loading.
         /// </summary>
         public Mesh GetDeckMesh(string shape)
         {
-            return Utility.DeckShapes.Find(d => d.Name == shape).Mesh;
+            return Utility.DeckShapes.Find(d => d.Name == shape)?.Mesh;
         }
 
         /// <summary>
@@ -64,7 +64,15 @@ namespace RenvoVik.Controller
                 return;
             }
 
-            UpdateDeckShape(playState, replayState, gearState, GetDeckMesh(Main.Settings.LastUsedDeckShape));
+            var mesh = GetDeckMesh(Main.Settings.LastUsedDeckShape);
+
+            // With no loaded shape of the saved name the deck is left as it is.
+            if (mesh == null)
+            {
+                return;
+            }
+
+            UpdateDeckShape(playState, replayState, gearState, mesh);
         }
 
         public void UpdateDeckShape(bool playState, bool replayState, bool gearState, Mesh mesh)

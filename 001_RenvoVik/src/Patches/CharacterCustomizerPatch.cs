@@ -20,8 +20,13 @@ namespace RenvoVik.Patches
                 gameObject.name = gear.type + ": " + gear.name;
 
                 // The saved shape's mesh is applied at creation time, so each newly spawned deck
-                // already has the chosen shape.
-                gameObject.GetComponent<MeshFilter>().mesh = Main.RenvoVikController.GetDeckMesh(Main.Settings.LastUsedDeckShape);
+                // already has the chosen shape. With no loaded shape of that name it keeps its own.
+                var mesh = Main.RenvoVikController.GetDeckMesh(Main.Settings.LastUsedDeckShape);
+
+                if (mesh != null)
+                {
+                    gameObject.GetComponent<MeshFilter>().mesh = mesh;
+                }
 
                 SetLayerRecursively(gameObject, LayerUtility.Skateboard);
 
