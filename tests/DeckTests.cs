@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using RenvoVik;
 using RenvoVik.Unity;
@@ -35,19 +33,7 @@ public class DeckTests : ModTest
     public void MenuKeyOpensAndClosesTheWindowAndRefreshesTheBoard()
     {
         Utility.DeckShapes.Clear();
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Run("F6", "");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", Logged("F6", ""));
         Assert.Equal("Stock Deck", Mesh(Player));
 
         Assert.StartsWith("window 9500 \"<b>RENVOVIK 1.0.0</b>\"", EngineLoop.Drawn[0]);

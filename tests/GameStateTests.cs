@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using RenvoVik;
 using UnityEngine;
@@ -23,19 +21,7 @@ public class GameStateTests : ModTest
     {
         Run("", "");
         PlayerController.Main.characterCustomizer = null;
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Run("play");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-
-        Assert.Contains("[RenvoVik] No Character Customizer found.", log.ToString());
+        Assert.Contains("[RenvoVik] No Character Customizer found.", Logged("play"));
     }
 
     [Fact]

@@ -27,6 +27,25 @@ public abstract class ModTest : IDisposable
             Program.Run(command);
     }
 
+    /// <summary>
+    /// Runs the commands and returns what they wrote to the console.
+    /// </summary>
+    protected static string Logged(params string[] commands)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Run(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     protected static GameObject Deck(CharacterCustomizer customizer) => customizer.DeckParent.GetChild(0).gameObject;
 
     protected static CharacterCustomizer Player => PlayerController.Main.characterCustomizer;
