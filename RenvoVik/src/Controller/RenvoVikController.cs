@@ -1,6 +1,7 @@
 using SkaterXL.Gear;
 using RenvoVik.Unity;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace RenvoVik.Controller
@@ -21,8 +22,6 @@ namespace RenvoVik.Controller
         /// </summary>
         private CharacterCustomizer GetCharacterCustomizer(bool playState, bool replayState, bool gearState)
         {
-            CharacterCustomizer customizer = null;
-
             if (playState)
             {
                 return PlayerController.Main.characterCustomizer;
@@ -38,7 +37,7 @@ namespace RenvoVik.Controller
                 return GearSelectionController.Instance.previewCustomizer;
             }
 
-            return customizer;
+            return null;
         }
 
         /// <summary>
@@ -81,11 +80,8 @@ namespace RenvoVik.Controller
 
             if (customizer == null)
             {
-                if (customizer == null)
-                {
-                    Main.Log("No Character Customizer found.");
-                    return;
-                }
+                Main.Log("No Character Customizer found.");
+                return;
             }
 
             // Outside replays the mesh is set at once, and the chosen custom material is reapplied
@@ -115,18 +111,17 @@ namespace RenvoVik.Controller
         /// </summary>
         IEnumerator UpdateReplayDeckShape(CharacterCustomizer customizer, Mesh mesh)
         {
-            var equippedGear = HarmonyLib.Traverse.Create(customizer).Field("equippedBoardGear");
-            var newList = equippedGear.GetValue<System.Collections.Generic.List<BoardGearObject>>();
+            var equippedBoardGear = HarmonyLib.Traverse.Create(customizer).Field("equippedBoardGear").GetValue<List<BoardGearObject>>();
 
-            yield return new WaitWhile(() => newList.Count == 1);
+            yield return new WaitWhile(() => equippedBoardGear.Count == 1);
 
             Main.Log("1.");
 
-            yield return new WaitWhile(() => newList.Count == 2);
+            yield return new WaitWhile(() => equippedBoardGear.Count == 2);
 
             Main.Log("2.");
 
-            yield return new WaitWhile(() => newList.Count == 3);
+            yield return new WaitWhile(() => equippedBoardGear.Count == 3);
             
             Main.Log("3.");
             
@@ -178,15 +173,13 @@ namespace RenvoVik.Controller
         {
             var playCustomizer = GetCharacterCustomizer(true, false, false);
             var playMaterialControllers = playCustomizer.DeckParent.GetChild(0).GetComponentsInChildren<MaterialController>();
-            var playCurrentMatController = playMaterialControllers[0];
 
-            playCurrentMatController.SetMaterial(mat);
+            playMaterialControllers[0].SetMaterial(mat);
 
             var replayCustomizer = GetCharacterCustomizer(false, true, false);
             var replayMaterialControllers = replayCustomizer.DeckParent.GetChild(0).GetComponentsInChildren<MaterialController>();
-            var replayCurrentMatController = replayMaterialControllers[0];
 
-            replayCurrentMatController.SetMaterial(mat);
+            replayMaterialControllers[0].SetMaterial(mat);
         }
 
         /// <summary>
@@ -196,15 +189,13 @@ namespace RenvoVik.Controller
         {
             var playCustomizer = GetCharacterCustomizer(true, false, false);
             var playMaterialControllers = playCustomizer.DeckParent.GetChild(0).GetComponentsInChildren<MaterialController>();
-            var playCurrentMatController = playMaterialControllers[1];
 
-            playCurrentMatController.SetMaterial(mat);
+            playMaterialControllers[1].SetMaterial(mat);
 
             var replayCustomizer = GetCharacterCustomizer(false, true, false);
             var replayMaterialControllers = replayCustomizer.DeckParent.GetChild(0).GetComponentsInChildren<MaterialController>();
-            var replayCurrentMatController = replayMaterialControllers[1];
 
-            replayCurrentMatController.SetMaterial(mat);
+            replayMaterialControllers[1].SetMaterial(mat);
         }
 
         /// <summary>
