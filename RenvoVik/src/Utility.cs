@@ -42,10 +42,10 @@ namespace RenvoVik
             using (Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(filename))
             {
                 if (manifestResourceStream == null) return null;
-                var ba = new byte[manifestResourceStream.Length];
+                var bytes = new byte[manifestResourceStream.Length];
                 // A single Read is assumed to fill the whole buffer.
-                manifestResourceStream.Read(ba, 0, ba.Length);
-                return ba;
+                manifestResourceStream.Read(bytes, 0, bytes.Length);
+                return bytes;
             }
         }
     }
